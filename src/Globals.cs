@@ -66,7 +66,7 @@ namespace dummyReader
         public static string categoryFilters = "Amenity";
         public static string subcategoryFilters = "Bus Delay|Go Bus General Service Alert";
         public static string dataDir = Directory.CreateDirectory(System.Windows.Forms.Application.CommonAppDataPath).Parent.FullName;
-        static string settingsINI = dataDir + "\\settings.ini";
+        static string settingsINI = Path.Combine(dataDir, "settings.ini");
         private static readonly object locker = new object();
 
         public static void ReadPreferences()
