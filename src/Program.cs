@@ -1,0 +1,10 @@
+namespace dummyReader
+{
+    static class Program
+    {
+        static void Main()
+        {
+            Globals.ReadPreferences();
+        }
+    }
+}
