@@ -30,13 +30,13 @@ namespace BLSoft
         public int ReadValue(string section, string key, int defaultValue)
         {
             int value;
-            return int.TryParse(ReadValue(section, key, (string)null), out value) ? value : defaultValue;
+            return int.TryParse(ReadValue(section, key, null), out value) ? value : defaultValue;
         }
 
         public bool ReadValue(string section, string key, bool defaultValue)
         {
             bool value;
-            return bool.TryParse(ReadValue(section, key, (string)null), out value) ? value : defaultValue;
+            return bool.TryParse(ReadValue(section, key, null), out value) ? value : defaultValue;
         }
 
         public void WriteValue(string section, string key, object value)
